@@ -80,7 +80,7 @@ namespace System.Windows
                 }
                 // Properties that the stand-in doesn't have (layout, fonts, styles) are skipped.
                 var property = type.GetProperty(attribute.Name.LocalName);
-                if (property == null || !property.CanWrite || attribute.Value.StartsWith("{StaticResource"))
+                if (property == null || property.GetSetMethod() == null || attribute.Value.StartsWith("{StaticResource"))
                     continue;
                 if (attribute.Value.StartsWith("{Binding"))
                 {
@@ -104,7 +104,7 @@ namespace System.Windows
                 var property = type.GetProperty(child.Name.LocalName.Substring(dot + 1));
                 if (property == null)
                     continue;
-                var list = property.CanWrite ? null : (IList)property.GetValue(target);
+                var list = property.GetSetMethod() != null ? null : (IList)property.GetValue(target);
                 foreach (var item in child.Elements())
                 {
                     var value = Create(item, component, scope);
