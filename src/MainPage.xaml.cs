@@ -80,10 +80,10 @@ namespace MultiplicationTables
                 Exit();
             }
 
-            // Loaded can fire again when the page is shown again. This guard stops a second load.
-            if (App.ViewModel.IsDataLoaded)
-                return;
-            App.ViewModel.LoadData(1, MAXTABLESCOUNT);
+            // The data is loaded once, by this page or by Application_Activated, but every page,
+            // also the new one after tombstoning, gets the view model.
+            if (!App.ViewModel.IsDataLoaded)
+                App.ViewModel.LoadData(1, MAXTABLESCOUNT);
             this.DataContext = App.ViewModel;
         }       
 
