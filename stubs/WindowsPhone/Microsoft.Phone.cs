@@ -36,7 +36,6 @@ namespace Microsoft.Phone.Controls
     public class PhoneApplicationFrame : ContentControl
     {
         private readonly NavigationService _navigationService = new NavigationService();
-        private Uri _source;
 
         public event EventHandler<NavigationEventArgs> Navigated;
 
@@ -54,22 +53,21 @@ namespace Microsoft.Phone.Controls
                 var root = XamlLoader.Read(assembly, source.OriginalString.TrimStart('/'));
                 page = (PhoneApplicationPage)Activator.CreateInstance(assembly.GetType((string)root.Attribute(XamlLoader.X + "Class")));
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                var args = new NavigationFailedEventArgs(source, exception);
+                var args = new NavigationFailedEventArgs();
                 this.NavigationFailed?.Invoke(this, args);
                 if (!args.Handled)
                     throw;
                 return false;
             }
-            if (_source != null)
-                _navigationService.Entries.Add(new JournalEntry(_source));
-            _source = source;
+            if (this.Content != null)
+                _navigationService.Entries.Add(new JournalEntry());
             page.NavigationService = _navigationService;
             this.Content = page;
             Application.Raise(() =>
             {
-                this.Navigated?.Invoke(this, new NavigationEventArgs(page, source));
+                this.Navigated?.Invoke(this, new NavigationEventArgs());
                 page.RaiseLoaded();
             });
             return true;

@@ -50,9 +50,9 @@ namespace System.Windows
             {
                 handler();
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                var args = new ApplicationUnhandledExceptionEventArgs(exception);
+                var args = new ApplicationUnhandledExceptionEventArgs();
                 Current.UnhandledException?.Invoke(Current, args);
                 if (!args.Handled)
                     throw;
@@ -62,13 +62,6 @@ namespace System.Windows
 
     public class ApplicationUnhandledExceptionEventArgs : EventArgs
     {
-        public ApplicationUnhandledExceptionEventArgs(Exception exception)
-        {
-            this.ExceptionObject = exception;
-        }
-
-        public Exception ExceptionObject { get; private set; }
-
         public bool Handled { get; set; }
     }
 
@@ -277,12 +270,6 @@ namespace System.Windows.Navigation
 {
     public class JournalEntry
     {
-        public JournalEntry(Uri source)
-        {
-            this.Source = source;
-        }
-
-        public Uri Source { get; private set; }
     }
 
     public class NavigationService
@@ -304,29 +291,10 @@ namespace System.Windows.Navigation
 
     public class NavigationEventArgs : EventArgs
     {
-        public NavigationEventArgs(object content, Uri uri)
-        {
-            this.Content = content;
-            this.Uri = uri;
-        }
-
-        public object Content { get; private set; }
-
-        public Uri Uri { get; private set; }
     }
 
     public class NavigationFailedEventArgs : EventArgs
     {
-        public NavigationFailedEventArgs(Uri uri, Exception exception)
-        {
-            this.Uri = uri;
-            this.Exception = exception;
-        }
-
-        public Uri Uri { get; private set; }
-
-        public Exception Exception { get; private set; }
-
         public bool Handled { get; set; }
     }
 }
