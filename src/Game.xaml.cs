@@ -231,8 +231,8 @@ namespace MultiplicationTables
 
         private void Level_Checked(object sender, RoutedEventArgs e)
         {
-            NewRound();
             _testTakenFor.Clear();
+            NewRound();
         }
 
         private void NewRound()

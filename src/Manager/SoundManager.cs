@@ -9,9 +9,11 @@ namespace MultiplicationTables.Manager
         private static void PlaySound(string soundUrl)
         {
             // Loads from the app package, for example "Sounds/correct.wav".
-            Stream stream = TitleContainer.OpenStream("Sounds/" + soundUrl + ".wav");
-
-            SoundEffect effect = SoundEffect.FromStream(stream);
+            SoundEffect effect;
+            using (Stream stream = TitleContainer.OpenStream("Sounds/" + soundUrl + ".wav"))
+            {
+                effect = SoundEffect.FromStream(stream);
+            }
             // XNA audio needs the framework dispatcher pumped when there is no XNA game loop.
             FrameworkDispatcher.Update();
             effect.Play();

@@ -80,6 +80,13 @@ namespace MultiplicationTables.Tests
             Assert.InRange(int.Parse(game.tbNumberB.Text), 10, 99);
             Do(phone, "tap level 3");
             Assert.InRange(int.Parse(game.tbNumberB.Text), 100, 999);
+            for (var i = 0; i < 9; i++)
+            {
+                Do(phone, "tap " + Product(game));
+            }
+            Do(phone, "tap level 1");
+            Assert.Equal(2, Regex.Matches(this.Output.ToString(), "Test Over").Count);
+            Assert.InRange(int.Parse(game.tbNumberB.Text), 1, 9);
         }
 
         [Fact]
