@@ -285,10 +285,10 @@ namespace MultiplicationTables
             }
 
             var numberA = _seed;
-            var numberB = (int)_rand.Next(lower, upper);
+            var numberB = _rand.Next(lower, upper);
             while (_testTakenFor.Contains(numberB))
             {
-                numberB = (int)_rand.Next(lower, upper);
+                numberB = _rand.Next(lower, upper);
             }
             _testTakenFor.Add(numberB);
 
