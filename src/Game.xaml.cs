@@ -36,8 +36,7 @@ namespace MultiplicationTables
         }
 
         /// <summary>
-        /// Besides the trial length in seconds, this is the level 1 upper bound and the level 2
-        /// lower bound in NewRound, so changing it changes those question ranges.
+        /// The trial length in seconds.
         /// </summary>
         private const int TRIAL_DURATION = 10;       
         private const string BUY_MESSAGE = "You can only take test for ten seconds in trial mode. To remove this time limitation, please buy/restart the application.";
@@ -252,13 +251,13 @@ namespace MultiplicationTables
             // level 3 gives 100–999.
             if (rbLevel1.IsChecked == true)
             {
-                upper = TRIAL_DURATION;
+                upper = 10;
                 lower = 1;
             }
             else if (rbLevel2.IsChecked == true)
             {
                 upper = 100;
-                lower = TRIAL_DURATION;
+                lower = 10;
             }
             else
             {
