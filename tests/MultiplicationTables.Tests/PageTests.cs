@@ -13,7 +13,7 @@ using Xunit;
 
 namespace MultiplicationTables.Tests
 {
-    public class JobTests : PhoneTest
+    public class PageTests : PhoneTest
     {
         private const string Home = "app bar: [take test]  [buy]\nmenu: [jump to]\n";
         private const string PaidHome = "app bar: [take test]\nmenu: [jump to]\n";
